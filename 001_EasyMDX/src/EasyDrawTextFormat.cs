@@ -11,7 +11,8 @@ namespace EasyMDX
 	public enum EasyDrawTextFormat
 	{
 		None = 0,
-		RightTo = 1,
+		TopLeft = 0,
+		RightToLeftReading = 1,
 		Center = 2,
 		VerticalCenter = 4,
 		WordBreak = 8,

@@ -14,8 +14,8 @@ namespace EasyMDX
 	public enum Flip
 	{
 		None,
-		H,
-		V,
+		Horizontal,
+		Vertical,
 	}
 
 	public delegate void EasyMDXDelegate();

@@ -193,10 +193,7 @@ namespace Underground
 				} else
 					probability	+= ProbabilityInterval * level;
 
-				// Removing an item inside this loop shifts later items down without decrementing
-				// i, so the food after a removed one is skipped for this frame and moves one frame
-				// late.
-				for (int i = 0; i < foods.Count; i++) {
+				for (int i = foods.Count - 1; i >= 0; i--) {
 					Food food	= foods[i];
 					food.pos.X	+= food.speed.X;
 					food.pos.Y	+= food.speed.Y;
