@@ -30,9 +30,9 @@ namespace EasyMDX
 			// The interface checks run before the primitive ones, and ReadableWritable comes first
 			// because a type implementing both IEasyReadable and IEasyWritable must be sent to the
 			// object path, not to Readable or Writable alone.
-			if( strType == "Easy.IEasyReadableWritable" || T2.GetInterface( "Easy.IEasyReadableWritable" ) != null ) return EasyFileDataType.ReadableWritable;
-			if( strType == "Easy.IEasyReadable" || T2.GetInterface( "Easy.IEasyReadable" ) != null ) return EasyFileDataType.Readable;
-			if( strType == "Easy.IEasyWritable" || T2.GetInterface( "Easy.IEasyWritable" ) != null ) return EasyFileDataType.Writable;
+			if( strType == "EasyMDX.IEasyReadableWritable" || T2.GetInterface( "EasyMDX.IEasyReadableWritable" ) != null ) return EasyFileDataType.ReadableWritable;
+			if( strType == "EasyMDX.IEasyReadable" || T2.GetInterface( "EasyMDX.IEasyReadable" ) != null ) return EasyFileDataType.Readable;
+			if( strType == "EasyMDX.IEasyWritable" || T2.GetInterface( "EasyMDX.IEasyWritable" ) != null ) return EasyFileDataType.Writable;
 			if( strType == "System.String" ) return EasyFileDataType.String;
 			if( strType == "System.Boolean" ) return EasyFileDataType.Bool;
 			if( strType == "System.Byte"  ) return EasyFileDataType.Byte;
@@ -76,14 +76,14 @@ namespace EasyMDX
 			return EasyFileDataType.Unknown;
 		}
 		/// <summary>
-		/// Layout is an int count followed by each element. The elements are written in enumeration
-		/// order, which for a Stack is top first.
+		/// Layout is an int count followed by each element. A Stack is written bottom first (the
+		/// copy made here enumerates in reverse), so Read pushes it back into the same order.
 		/// </summary>
 		public long Write<T>( Stack<T> data )
 		{
 			long count = 0;
 			count += this.Write( data.Count );
-			foreach( T ele in data )
+			foreach( T ele in new Stack<T>( data ) )
 			{
 				count += this.Write( ele );
 			}
@@ -128,11 +128,11 @@ namespace EasyMDX
 				param.Parameters[ i ] = 0;
 			}
 			// The loop ends only when the carry passes the last dimension and leaves i equal to
-			// Rank. If a dimension is 0, the Ranks[i] > 0 guard skips the element writes, and the
+			// Rank. If a dimension is 0, the data.Length > 0 guard skips the element writes, and the
 			// counter still wraps through every index before the loop stops.
 			for( i = 0 ; i < param.Rank ; )
 			{
-				if( param.Ranks[ i ] > 0 )
+				if( data.Length > 0 )
 				{
 					count += this.Write( type, data.GetValue( param.Parameters ) );
 				}
@@ -324,8 +324,8 @@ namespace EasyMDX
 			return count;
 		}
 		/// <summary>
-		/// Stack elements are pushed back in file order. Because Write stores them top first, a
-		/// round trip reverses the stack.
+		/// Stack elements are pushed back in file order. Because Write stores them bottom first, a
+		/// round trip gives the same stack.
 		/// </summary>
 		public long Read<T>( out Stack<T> data )
 		{
@@ -446,7 +446,7 @@ namespace EasyMDX
 			data = System.Array.CreateInstance( typeof( T ), param.Ranks );
 			for( i = 0 ; i < param.Rank ; )
 			{
-				if( param.Ranks[ i ] > 0 )
+				if( data.Length > 0 )
 				{
 					ele = new T();
 					count += this.Read( ele );
@@ -479,7 +479,7 @@ namespace EasyMDX
 			data = System.Array.CreateInstance( typeof( T ), param.Ranks );
 			for( i = 0 ; i < param.Rank ; )
 			{
-				if( param.Ranks[ i ] > 0 )
+				if( data.Length > 0 )
 				{
 					ele = default( T );
 					count += this.Read( type, ref ele );
