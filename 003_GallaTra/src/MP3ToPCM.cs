@@ -3,6 +3,11 @@ namespace GallaTra {
         private unsafe tWAVEFORMATEX* wfe;
         private unsafe CWaveData* wd;
 
+        public unsafe MP3ToPCM() {
+            wfe = CWaveDataNative.NewFormat();
+            wd = CWaveDataNative.Create();
+        }
+
         public unsafe sbyte* GetWaveData() {
             return CWaveDataNative.GetWaveData(wd);
         }
@@ -28,7 +33,7 @@ namespace GallaTra {
         }
 
         public unsafe int GetExtSize() {
-            return CWaveDataNative.GetFormatSize(wd);
+            return CWaveDataNative.GetExtSize(wd);
         }
 
         public unsafe sbyte* GetFormatTagName() {
