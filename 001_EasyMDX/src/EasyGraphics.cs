@@ -246,7 +246,7 @@ namespace EasyMDX
 			vertexes[3].Tu = tu + tw;
 			vertexes[3].Tv = tv + th;
 
-			v[1].X = v[2].X = w;
+			v[1].X = v[3].X = w;
 			v[2].Y = v[3].Y = h;
 
 			for (int i = 0; i < vertexes.Length; i++)
@@ -307,7 +307,8 @@ namespace EasyMDX
 				FlipVertexes(ref vertexes[1], ref vertexes[3]);
 			}
 
-			DrawLineStripPrimitives(vertexes);
+			// The strip runs round the outline: top-left, top-right, bottom-right, bottom-left.
+			DrawLineStripPrimitives(new TransformedColoredTextured[] { vertexes[0], vertexes[1], vertexes[3], vertexes[2] });
 		}
 
 		/// <summary>
@@ -1175,7 +1176,7 @@ namespace EasyMDX
 
 		public void Draw(float angle, EasyVector? origin, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight, Flip flip)
 		{
-			this.Draw(angle, origin, texture, x, y, width, height, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
+			this.Draw(angle, origin, texture, x, y, srcWidth, srcHeight, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
 		}
 
 		public void Draw(float angle, EasyVector? origin, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, EasyVector scale)
@@ -1210,7 +1211,7 @@ namespace EasyMDX
 
 		public void Draw(EasyVector? origin, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight, Flip flip)
 		{
-			this.Draw(origin, texture, x, y, width, height, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
+			this.Draw(origin, texture, x, y, srcWidth, srcHeight, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
 		}
 
 		public void Draw(EasyVector? origin, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight)
@@ -1240,7 +1241,7 @@ namespace EasyMDX
 
 		public void Draw(float angle, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight, Flip flip)
 		{
-			this.Draw(angle, texture, x, y, width, height, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
+			this.Draw(angle, texture, x, y, srcWidth, srcHeight, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
 		}
 
 		public void Draw(float angle, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight)
@@ -1270,7 +1271,7 @@ namespace EasyMDX
 
 		public void Draw(EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight, Flip flip)
 		{
-			this.Draw(texture, x, y, width, height, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
+			this.Draw(texture, x, y, srcWidth, srcHeight, srcX, srcY, new EasyVector(width / srcWidth, height / srcHeight), flip);
 		}
 
 		public void Draw(EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, float srcWidth, float srcHeight)
