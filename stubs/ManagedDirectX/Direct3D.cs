@@ -11,25 +11,25 @@ namespace Microsoft.DirectX.Direct3D
 {
 	public class InvalidCallException : DirectXException { }
 
-	public enum DeviceType { Hardware = 1, Reference = 2, Software = 3 }
+	public enum DeviceType { Hardware = 1, Reference = 2 }
 	[Flags] public enum CreateFlags { SoftwareVertexProcessing = 0x20, HardwareVertexProcessing = 0x40 }
 	public enum PresentFlag { None = 0, LockableBackBuffer = 1 }
-	public enum DepthFormat { Unknown = 0, D16 = 80 }
-	public enum SwapEffect { Discard = 1, Flip = 2, Copy = 3 }
-	public enum PresentInterval { Default = 0, One = 1, Immediate = unchecked((int)0x80000000) }
-	public enum Format { Unknown = 0, R8G8B8 = 20, A8R8G8B8 = 21, X8R8G8B8 = 22 }
-	public enum Pool { Default = 0, Managed = 1, SystemMemory = 2 }
+	public enum DepthFormat { D16 = 80 }
+	public enum SwapEffect { Discard = 1 }
+	public enum PresentInterval { Immediate = unchecked((int)0x80000000) }
+	public enum Format { A8R8G8B8 = 21, X8R8G8B8 = 22 }
+	public enum Pool { Managed = 1 }
 	[Flags] public enum Usage { None = 0 }
 	[Flags] public enum Filter { None = 1 }
 	[Flags] public enum LockFlags { None = 0, ReadOnly = 0x10 }
 	public enum Blend { Zero = 1, One = 2, SourceAlpha = 5, InvSourceAlpha = 6 }
-	public enum Cull { None = 1, Clockwise = 2, CounterClockwise = 3 }
+	public enum Cull { None = 1, CounterClockwise = 3 }
 	public enum TextureStageStates { AlphaOperation = 4, AlphaArgument1 = 5, AlphaArgument2 = 6 }
-	public enum TextureOperation { Disable = 1, SelectArg1 = 2, Modulate = 4 }
+	public enum TextureOperation { Modulate = 4 }
 	public enum TextureArgument { Current = 1, TextureColor = 2 }
-	public enum PrimitiveType { PointList = 1, LineList = 2, LineStrip = 3, TriangleList = 4, TriangleStrip = 5, TriangleFan = 6 }
+	public enum PrimitiveType { LineStrip = 3, TriangleStrip = 5 }
 	public enum TransformType { View = 2, Projection = 3, World = 256 }
-	[Flags] public enum ClearFlags { Target = 1, ZBuffer = 2, Stencil = 4 }
+	[Flags] public enum ClearFlags { Target = 1 }
 	public enum LightType { Point = 1, Spot = 2, Directional = 3 }
 	[Flags] public enum VertexFormats { None = 0, Position = 2, Transformed = 4, Normal = 16, Diffuse = 64, Texture1 = 256 }
 

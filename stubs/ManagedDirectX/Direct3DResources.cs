@@ -86,8 +86,7 @@ namespace Microsoft.DirectX.Direct3D
 	[Flags]
 	public enum DrawTextFormat
 	{
-		None = 0, Center = 1, Right = 2, VerticalCenter = 4, Bottom = 8, WordBreak = 16, SingleLine = 32,
-		ExpandTabs = 64, NoClip = 256, CalculateRectangle = 1024, RtlReading = 0x20000,
+		Center = 1, VerticalCenter = 4, WordBreak = 16, ExpandTabs = 64, CalculateRectangle = 1024, RtlReading = 0x20000,
 	}
 
 	public struct FontDescription

@@ -10,7 +10,7 @@ using System.Text;
 
 namespace Microsoft.DirectX.Direct3D
 {
-	[Flags] public enum MeshFlags { VbManaged = 0x20, IbSystemMem = 0x100, Managed = 0x220 }
+	[Flags] public enum MeshFlags { VbManaged = 0x20, IbSystemMem = 0x100 }
 
 	public struct ExtendedMaterial
 	{
@@ -91,7 +91,6 @@ namespace Microsoft.DirectX.Direct3D
 	{
 		internal readonly XData Data, Root;
 		internal XFileData(XData data, XData root) { Data = data; Root = root; }
-		public string Name { get { return Data.Name; } }
 	}
 
 	/// <summary>
