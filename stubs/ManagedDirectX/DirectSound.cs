@@ -66,7 +66,7 @@ namespace Microsoft.DirectX.DirectSound
 					int size = reader.ReadInt32();
 					if (id == "fmt ")
 					{
-						byte[] fmt = reader.ReadBytes(size);
+						byte[] fmt = reader.ReadBytes(size + (size & 1));
 						Format.FormatTag = BitConverter.ToInt16(fmt, 0);
 						Format.Channels = BitConverter.ToInt16(fmt, 2);
 						Format.SamplesPerSecond = BitConverter.ToInt32(fmt, 4);
@@ -78,8 +78,6 @@ namespace Microsoft.DirectX.DirectSound
 						Data = reader.ReadBytes(size);
 					else
 						reader.BaseStream.Seek(size + (size & 1), SeekOrigin.Current);
-					if (id == "fmt " && (size & 1) != 0)
-						reader.ReadByte();
 				}
 				if (Format.AverageBytesPerSecond <= 0 || Format.BlockAlign <= 0)
 					throw new InvalidDataException(fileName + " has no usable fmt chunk.");
