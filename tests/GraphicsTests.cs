@@ -30,7 +30,8 @@ namespace Tests
 			DrawnPrimitives drawn = window.Device.Primitives.Last();
 			Assert.Equal(type, drawn.Type);
 			Assert.Equal(count, drawn.PrimitiveCount);
-			return (Vertex[])drawn.Vertices;
+			int used = drawn.PrimitiveCount + (type == PrimitiveType.LineStrip ? 1 : 2);
+			return ((Vertex[])drawn.Vertices).Take(used).ToArray();
 		}
 
 		static void Corners(Vertex[] v, params float[] xy)
@@ -113,9 +114,9 @@ namespace Tests
 				Assert.Equal(new[] { EasyColor.Red, EasyColor.Green, EasyColor.Blue, EasyColor.Black }.Select(c => c.ToArgb()), v.Select(c => c.Color));
 
 				window.Graphics.DrawHorizontalGradatedRectangle(5, 5, 10, 20, EasyColor.Red, EasyColor.Green);
-				v = Last(window, PrimitiveType.LineStrip, 3);
-				Corners(v, 5, 5, 15, 5, 15, 25, 5, 25);
-				Assert.Equal(new[] { EasyColor.Red, EasyColor.Green, EasyColor.Green, EasyColor.Red }.Select(c => c.ToArgb()), v.Select(c => c.Color));
+				v = Last(window, PrimitiveType.LineStrip, 4);
+				Corners(v, 5, 5, 15, 5, 15, 25, 5, 25, 5, 5);
+				Assert.Equal(new[] { EasyColor.Red, EasyColor.Green, EasyColor.Green, EasyColor.Red, EasyColor.Red }.Select(c => c.ToArgb()), v.Select(c => c.Color));
 			});
 		}
 

@@ -37,7 +37,7 @@ namespace EasyMDX
 		public EasyColor Blender { get; set; }
 		public float SpriteZ { get; set; }
 		private PresentParameters parameters;
-		const int numVertexes = 4;
+		const int numVertexes = 5;
 		private VertexBuffer vertexBuffer;
 
 		public bool Windowed
@@ -188,8 +188,8 @@ namespace EasyMDX
 		private void DrawPrimitives(TransformedColoredTextured[] vertexes, PrimitiveType type,
 			int startVertex, int primitiveCount)
 		{
-			// Lock(0, 0, 0) locks the whole buffer. The buffer holds numVertexes (4) vertices, so
-			// callers must pass no more than four.
+			// Lock(0, 0, 0) locks the whole buffer. The buffer holds numVertexes (5) vertices, so
+			// callers must pass no more than five.
 			GraphicsStream stream = vertexBuffer.Lock(0, 0, 0);
 			stream.Write(vertexes);
 			vertexBuffer.Unlock();
@@ -206,7 +206,7 @@ namespace EasyMDX
 
 		private void DrawLineStripPrimitives(TransformedColoredTextured[] vertexes)
 		{
-			// A line strip of n vertices gives n - 1 segments. Four vertices give three segments.
+			// A line strip of n vertices gives n - 1 segments. Five vertices give four segments.
 			DrawPrimitives(vertexes, PrimitiveType.LineStrip, vertexes.Length - 1);
 		}
 
@@ -307,8 +307,8 @@ namespace EasyMDX
 				FlipVertexes(ref vertexes[1], ref vertexes[3]);
 			}
 
-			// The strip runs round the outline: top-left, top-right, bottom-right, bottom-left.
-			DrawLineStripPrimitives(new TransformedColoredTextured[] { vertexes[0], vertexes[1], vertexes[3], vertexes[2] });
+			// The strip runs round the outline: top-left, top-right, bottom-right, bottom-left, top-left.
+			DrawLineStripPrimitives(new TransformedColoredTextured[] { vertexes[0], vertexes[1], vertexes[3], vertexes[2], vertexes[0] });
 		}
 
 		/// <summary>
