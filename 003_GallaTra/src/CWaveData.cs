@@ -135,29 +135,28 @@ namespace GallaTra {
             } catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException) {
                 return (int)MP3ToPCMError.FileNotFound;
             }
-            fixed (byte* buffer = bytes) {
-                return LoadBuffer(wd, buffer, bytes.Length, wfe, bToPCM);
-            }
+            return Load(wd, bytes, wfe, bToPCM);
+        }
+
+        public static int LoadBuffer(CWaveData* wd, byte* buffer, int size, tWAVEFORMATEX* wfe, bool bToPCM) {
+            byte[] bytes = new byte[size];
+            Marshal.Copy((IntPtr)buffer, bytes, 0, size);
+            return Load(wd, bytes, wfe, bToPCM);
         }
 
         /// <summary>
         /// Takes a RIFF WAVE file (its fmt chunk, the bytes beyond WAVEFORMATEX as extra data, its
         /// data chunk) or an MP3 stream (MPEG Layer 3 frames, after an ID3v2 tag if there is one).
         /// </summary>
-        public static int LoadBuffer(CWaveData* wd, byte* buffer, int size, tWAVEFORMATEX* wfe, bool bToPCM) {
-            byte[] bytes = new byte[size];
-            Marshal.Copy((IntPtr)buffer, bytes, 0, size);
+        private static int Load(CWaveData* wd, byte[] bytes, tWAVEFORMATEX* wfe, bool bToPCM) {
             Clear(wd);
-            MP3ToPCMError result = LoadRiff(wd, bytes) || LoadMP3(wd, bytes) ? MP3ToPCMError.Success : MP3ToPCMError.UnknownFormat;
-            if (result != MP3ToPCMError.Success) {
+            if (!LoadRiff(wd, bytes) && !LoadMP3(wd, bytes)) {
                 Clear(wd);
-                return (int)result;
+                return (int)MP3ToPCMError.UnknownFormat;
             }
-            wd->fileData = Copy(bytes, 0, size);
-            wd->fileSize = size;
-            if (bToPCM) {
-                result = (MP3ToPCMError)ConvertToPCM(wd, 0);
-            }
+            wd->fileData = Copy(bytes, 0, bytes.Length);
+            wd->fileSize = bytes.Length;
+            MP3ToPCMError result = bToPCM ? (MP3ToPCMError)ConvertToPCM(wd, 0) : MP3ToPCMError.Success;
             CopyFormat(wd, wfe);
             return (int)result;
         }
