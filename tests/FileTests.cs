@@ -85,6 +85,7 @@ namespace Tests
 				new object[] { read.Byte, read.Char, read.Decimal, read.Double, read.Float, read.Int, read.Long, read.SByte, read.Short });
 			Assert.Equal(new object[] { uint.MaxValue, ulong.MaxValue, (ushort)65000, "地下 Underground", Suit.Club },
 				new object[] { read.UInt, read.ULong, read.UShort, read.Text, read.Suit });
+			Assert.Equal((Suit)5, RoundTrip(new Everything { Text = "", Suit = (Suit)5 }).Suit);
 		}
 
 		[Fact]

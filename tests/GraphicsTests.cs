@@ -54,6 +54,7 @@ namespace Tests
 				window.Graphics.DrawTexture(texture, 10, 20);
 
 				Assert.Equal(Color.Blue.ToArgb(), window.Device.ClearColor.ToArgb());
+				Assert.Equal(ClearFlags.Target | ClearFlags.ZBuffer, window.Device.Cleared);
 				Assert.Same(texture.Texture, window.Device.Primitives.Last().Texture);
 				Assert.Null(window.Device.Textures[0]);
 				Vertex[] v = Last(window, PrimitiveType.TriangleStrip, 2);

@@ -60,6 +60,7 @@ namespace Tests
 				for (int i = 0; i < data.GetAllSamples(); i++)
 					loudest = Math.Max(loudest, Math.Abs((int)samples[i]));
 				Assert.InRange(loudest, 8000, 20000);
+				data.Dispose(); // and once more as the using block ends
 			}
 		}
 

@@ -96,6 +96,11 @@ namespace Tests
 				link.Materials[2] = own;
 				Assert.Same(own, link.GetMaterial(2));
 				Assert.Same(mesh.Materials[1], link.GetMaterial(1));
+				EasyMesh linkClone = link.Clone();
+				Assert.Equal(EasyColor.Green.ToArgb(), linkClone.Materials[2].Diffuse.ToArgb());
+				Assert.Equal(mesh.Textures[1].Texture.Pixels, linkClone.Textures[1].Texture.Pixels);
+				link.Dispose();
+				Assert.False(mesh.Mesh.Disposed);
 
 				EasyMesh clone = mesh.Clone();
 				Assert.Null(clone.Base);

@@ -53,10 +53,12 @@ namespace Tests
 				EasyFont font = window.MakeFont(20, "Sans");
 				Assert.Equal(FontStyle.Regular, font.ToFont().Style);
 				Microsoft.DirectX.Direct3D.Font first = font.Font;
+				font.Color = EasyColor.Red;
 				font.Weight = EasyFontWeight.Bold;
 				font.IsItalic = true;
 				font.Height = 30;
 				Assert.True(first.Disposed);
+				Assert.Equal(EasyColor.Red.ToArgb(), font.Color.ToArgb());
 				Assert.Equal(new object[] { 30, FontWeight.Bold, true, "Sans" },
 					new object[] { font.Font.Description.Height, font.Font.Description.Weight, font.Font.Description.IsItalic, font.Font.Description.FaceName });
 				Assert.Equal(FontStyle.Bold | FontStyle.Italic, font.ToFont().Style);

@@ -160,12 +160,12 @@ namespace EasyMDX
 		}
 		/// <summary>
 		/// Stores the member name as a string, not the numeric value, so reordering enum values
-		/// keeps old files readable and renaming a member does not. A value with no name gives a
-		/// null name.
+		/// keeps old files readable and renaming a member does not. A combined flags value is
+		/// stored as its names joined by ", ", and a value with no name as its number.
 		/// </summary>
 		public long WriteEnum<T>( T data )
 		{
-			return this.Write( Enum.GetName( typeof( T ), data ) );
+			return this.Write( data.ToString() );
 		}
 		public long Write( IEasyWritable data )
 		{

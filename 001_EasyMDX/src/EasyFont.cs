@@ -28,8 +28,7 @@ namespace EasyMDX {
 		/// </summary>
 		public int Height {
 			get { return _Height; }
-			// Every property setter rebuilds the whole Direct3D font and also resets Color to
-			// white.
+			// Every property setter rebuilds the whole Direct3D font; Color is kept.
 			set { Initialize(value, Width, Weight, IsItalic, FaceName); }
 		}
 		/// <summary>
@@ -90,8 +89,7 @@ namespace EasyMDX {
 		/// </summary>
 		/// <returns></returns>
 		public EasyFont Clone() {
-			// The clone gets the default color, not this font's Color.
-			return new EasyFont(Window, Height, Width, Weight, IsItalic, FaceName);
+			return new EasyFont(Window, Height, Width, Weight, IsItalic, FaceName) { Color = Color };
 		}
 		/// <summary>
 		/// 現在、フォントが指定の文字列を出力するのに必要な矩形を返します。
@@ -214,10 +212,10 @@ namespace EasyMDX {
         }
 
         public Font ToFont() {
-            // Weights of 700 and above count as bold; Height is passed as the em size in points.
+            // Weights of 700 and above count as bold; Height is passed as the em size in pixels.
             return new Font(FaceName, Height, 
                 (IsItalic ? FontStyle.Italic : FontStyle.Regular) |
-                ((int)Weight >= 700 ? FontStyle.Bold : FontStyle.Regular));
+                ((int)Weight >= 700 ? FontStyle.Bold : FontStyle.Regular), GraphicsUnit.Pixel);
         }
 
 		private void Initialize(int height, int width, EasyFontWeight weight, bool isItalic, string faceName) {
@@ -236,8 +234,6 @@ namespace EasyMDX {
 			fontDescription.IsItalic = _IsItalic = isItalic;
 			fontDescription.FaceName = _FaceName = faceName;
             Font = new MicrosoftDirect3D.Font(Window.Graphics.Device, fontDescription);
-            // Color is reset here, so changing any font property loses a custom default color.
-            Color = EasyColor.White;
 		}
         
         public void Dispose() {
@@ -260,6 +256,7 @@ namespace EasyMDX {
             // Window must be set before Initialize, which reads its graphics device.
             Font = null;
             Initialize(height, width, weight, isItalic, faceName);
+            Color = EasyColor.White;
 		}
 	}
 }

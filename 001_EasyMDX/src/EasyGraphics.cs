@@ -56,7 +56,10 @@ namespace EasyMDX
 					// rate of adapter 0, so switching modes keeps the desktop's refresh rate.
 					parameters.FullScreenRefreshRateInHz = 0;
 					parameters.PresentFlag = PresentFlag.None;
-					System.Windows.Forms.Cursor.Show();
+					// The cursor is already shown when the device is first made, so only a return
+					// from full screen shows it, once for each hide.
+					if (Device != null)
+						System.Windows.Forms.Cursor.Show();
 				}
 				else
 				{
@@ -68,10 +71,7 @@ namespace EasyMDX
 					if (Window.ShowCursorInFullscreen)
 						System.Windows.Forms.Cursor.Show();
 					else
-					{
 						System.Windows.Forms.Cursor.Hide();
-						System.Windows.Forms.Cursor.Hide();
-					}
 				}
 
 				// デバイスオブジェクトの作成もしくはリセット
@@ -622,9 +622,9 @@ namespace EasyMDX
 
 		public void Clear(EasyColor color)
 		{
-			// Only the colour target is cleared. The 1f and 0 are the depth and stencil values,
-			// which these flags leave unused.
-			Device.Clear(ClearFlags.Target, color.Color, 1f, 0);
+			// The colour target and the depth buffer are cleared; 1f is the farthest depth, and the
+			// stencil value 0 is left unused.
+			Device.Clear(ClearFlags.Target | ClearFlags.ZBuffer, color.Color, 1f, 0);
 		}
 
 		public void Clear()
@@ -636,6 +636,7 @@ namespace EasyMDX
 		{
 			// The Sprite was created on the Device, so it is disposed first.
 			Sprite.Dispose();
+			vertexBuffer.Dispose();
 			Device.Dispose();
 		}
 

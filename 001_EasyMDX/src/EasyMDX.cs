@@ -401,11 +401,12 @@ namespace EasyMDX
 
 			copy.Materials = new EasyMaterial[NumberMaterials];
 			copy.Textures = new EasyTexture[NumberMaterials];
+			// A link's null entries are filled from its Base, so the copy holds what it draws with.
 			for (int i = 0; i < NumberMaterials; i++)
 			{
-				copy.Materials[i] = Materials[i].Clone();
+				copy.Materials[i] = GetMaterial(i).Clone();
 				// テクスチャーは null である可能性もある
-				copy.Textures[i] = Textures[i] == null ? null : Textures[i].Clone();
+				copy.Textures[i] = GetTexture(i) == null ? null : GetTexture(i).Clone();
 			}
 
 			return copy;
@@ -486,8 +487,7 @@ namespace EasyMDX
 			EasyMesh model = new EasyMesh();
 
 			model.Base = this;
-			// The link shares the same Mesh object. Dispose on either the link or the base
-			// disposes that shared mesh for both.
+			// The link shares the same Mesh object, which only the base disposes.
 			model.Mesh = Mesh;
 			// These arrays start all null, so every lookup falls through to Base until an entry is
 			// assigned here.
@@ -505,12 +505,13 @@ namespace EasyMDX
 		public void Dispose()
 		{
 			// Only textures held in this mesh's own array are disposed. A link's null entries
-			// leave its base's textures alone, but the shared Mesh below is still disposed.
+			// leave its base's textures alone, and a link leaves the shared Mesh to its base.
 			foreach (EasyTexture t in Textures)
 				if (t != null)
 					t.Dispose();
 
-			Mesh.Dispose();
+			if (Base == null)
+				Mesh.Dispose();
 		}
 
 		#endregion

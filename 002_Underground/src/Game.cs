@@ -215,6 +215,8 @@ namespace Underground
 					record.Fat	= 0;
 				if (record.Fat > MaxFat)
 					record.Fat	= MaxFat - 1;
+				if (record.Stamina > MaxStamina)
+					record.Stamina	= MaxStamina;
 
 				// A round ends only once the character has fallen BarStaminaWidth pixels below the
 				// bottom edge, so it is entirely off screen first.

@@ -120,13 +120,15 @@ namespace GallaTra {
 
         /// <summary>
         /// The format block is freed without a null check; the wave data object is destroyed only
-        /// when present.
+        /// when present. Both fields are cleared, so a second call frees nothing.
         /// </summary>
         private unsafe void ReleaseNative() {
             CWaveDataNative.Delete((void*)wfe);
+            wfe = null;
             CWaveData* waveData = wd;
             if (waveData != null) {
                 CWaveDataNative.Destroy(waveData, 1u);
+                wd = null;
             }
         }
 

@@ -29,7 +29,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum TextureArgument { Current = 1, TextureColor = 2 }
 	public enum PrimitiveType { LineStrip = 3, TriangleStrip = 5 }
 	public enum TransformType { View = 2, Projection = 3, World = 256 }
-	[Flags] public enum ClearFlags { Target = 1 }
+	[Flags] public enum ClearFlags { Target = 1, ZBuffer = 2 }
 	public enum LightType { Point = 1, Spot = 2, Directional = 3 }
 	[Flags] public enum VertexFormats { None = 0, Position = 2, Transformed = 4, Normal = 16, Diffuse = 64, Texture1 = 256 }
 
@@ -175,6 +175,7 @@ namespace Microsoft.DirectX.Direct3D
 		public readonly List<DrawnSubset> Subsets = new List<DrawnSubset>();
 		public readonly List<DrawnText> Texts = new List<DrawnText>();
 		public Color ClearColor;
+		public ClearFlags Cleared;
 		public int Presented;
 		public bool InScene;
 		public bool Disposed;
@@ -230,7 +231,7 @@ namespace Microsoft.DirectX.Direct3D
 			});
 		}
 
-		public void Clear(ClearFlags flags, Color color, float zdepth, int stencil) { ClearColor = color; }
+		public void Clear(ClearFlags flags, Color color, float zdepth, int stencil) { ClearColor = color; Cleared = flags; }
 
 		public void BeginScene()
 		{
