@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
-using CustomVertex = Microsoft.DirectX.Direct3D.CustomVertex;
 using TransformedColoredTextured = Microsoft.DirectX.Direct3D.CustomVertex.TransformedColoredTextured;
 
 namespace EasyMDX
@@ -721,7 +720,7 @@ namespace EasyMDX
 		{
 			// Overloads without an origin place the top-left corner at (x, y) and rotate about
 			// that corner.
-			this.FillGradatedRectangle(angle, new EasyVector?(EasyVector.Zero), x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
+			this.FillGradatedRectangle(angle, EasyVector.Zero, x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void FillVerticalGradatedRectangle(float angle, float x, float y, float width, float height, Flip flip, EasyColor up, EasyColor down)
@@ -741,7 +740,7 @@ namespace EasyMDX
 
 		public void FillGradatedRectangle(float x, float y, float width, float height, Flip flip, EasyColor leftUp, EasyColor rightUp, EasyColor leftDown, EasyColor rightDown)
 		{
-			this.FillGradatedRectangle(new EasyVector?(EasyVector.Zero), x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
+			this.FillGradatedRectangle(EasyVector.Zero, x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void FillVerticalGradatedRectangle(float x, float y, float width, float height, Flip flip, EasyColor up, EasyColor down)
@@ -801,7 +800,7 @@ namespace EasyMDX
 
 		public void FillGradatedRectangle(float angle, float x, float y, float width, float height, EasyColor leftUp, EasyColor rightUp, EasyColor leftDown, EasyColor rightDown)
 		{
-			this.FillGradatedRectangle(angle, new EasyVector?(EasyVector.Zero), x, y, width, height, Flip.None, leftUp, rightUp, leftDown, rightDown);
+			this.FillGradatedRectangle(angle, EasyVector.Zero, x, y, width, height, Flip.None, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void FillVerticalGradatedRectangle(float angle, float x, float y, float width, float height, EasyColor up, EasyColor down)
@@ -881,7 +880,7 @@ namespace EasyMDX
 
 		public void DrawGradatedRectangle(float angle, float x, float y, float width, float height, Flip flip, EasyColor leftUp, EasyColor rightUp, EasyColor leftDown, EasyColor rightDown)
 		{
-			this.DrawGradatedRectangle(angle, new EasyVector?(EasyVector.Zero), x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
+			this.DrawGradatedRectangle(angle, EasyVector.Zero, x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void DrawVerticalGradatedRectangle(float angle, float x, float y, float width, float height, Flip flip, EasyColor up, EasyColor down)
@@ -901,7 +900,7 @@ namespace EasyMDX
 
 		public void DrawGradatedRectangle(float x, float y, float width, float height, Flip flip, EasyColor leftUp, EasyColor rightUp, EasyColor leftDown, EasyColor rightDown)
 		{
-			this.DrawGradatedRectangle(new EasyVector?(EasyVector.Zero), x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
+			this.DrawGradatedRectangle(EasyVector.Zero, x, y, width, height, flip, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void DrawVerticalGradatedRectangle(float x, float y, float width, float height, Flip flip, EasyColor up, EasyColor down)
@@ -961,7 +960,7 @@ namespace EasyMDX
 
 		public void DrawGradatedRectangle(float angle, float x, float y, float width, float height, EasyColor leftUp, EasyColor rightUp, EasyColor leftDown, EasyColor rightDown)
 		{
-			this.DrawGradatedRectangle(angle, new EasyVector?(EasyVector.Zero), x, y, width, height, Flip.None, leftUp, rightUp, leftDown, rightDown);
+			this.DrawGradatedRectangle(angle, EasyVector.Zero, x, y, width, height, Flip.None, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void DrawVerticalGradatedRectangle(float angle, float x, float y, float width, float height, EasyColor up, EasyColor down)
@@ -981,7 +980,7 @@ namespace EasyMDX
 
 		public void DrawGradatedRectangle(float x, float y, float width, float height, EasyColor leftUp, EasyColor rightUp, EasyColor leftDown, EasyColor rightDown)
 		{
-			this.DrawGradatedRectangle(new EasyVector?(EasyVector.Zero), x, y, width, height, Flip.None, leftUp, rightUp, leftDown, rightDown);
+			this.DrawGradatedRectangle(EasyVector.Zero, x, y, width, height, Flip.None, leftUp, rightUp, leftDown, rightDown);
 		}
 
 		public void DrawVerticalGradatedRectangle(float x, float y, float width, float height, EasyColor up, EasyColor down)
@@ -1232,7 +1231,7 @@ namespace EasyMDX
 
 		public void Draw(float angle, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, EasyVector scale, Flip flip)
 		{
-			this.Draw(angle, new EasyVector?(EasyVector.Zero), texture, x, y, width, height, srcX, srcY, scale, flip);
+			this.Draw(angle, EasyVector.Zero, texture, x, y, width, height, srcX, srcY, scale, flip);
 		}
 
 		public void Draw(float angle, EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, EasyVector scale)
@@ -1262,7 +1261,7 @@ namespace EasyMDX
 
 		public void Draw(EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, EasyVector scale, Flip flip)
 		{
-			this.Draw(new EasyVector?(EasyVector.Zero), texture, x, y, width, height, srcX, srcY, scale, flip);
+			this.Draw(EasyVector.Zero, texture, x, y, width, height, srcX, srcY, scale, flip);
 		}
 
 		public void Draw(EasyTexture texture, float x, float y, float width, float height, float srcX, float srcY, EasyVector scale)
@@ -1294,7 +1293,7 @@ namespace EasyMDX
 		{
 			// The full texture is drawn from (0, 0) at its Width and Height, multiplied by the
 			// scale.
-			this.Draw(angle, origin, texture, x, y, (float)texture.Width, (float)texture.Height, 0, 0, scale, flip);
+			this.Draw(angle, origin, texture, x, y, texture.Width, texture.Height, 0, 0, scale, flip);
 		}
 
 		public void DrawTexture(float angle, EasyVector? origin, EasyTexture texture, float x, float y, EasyVector scale)
@@ -1327,7 +1326,7 @@ namespace EasyMDX
 
 		public void DrawTexture(float angle, EasyTexture texture, float x, float y, EasyVector scale, Flip flip)
 		{
-			this.DrawTexture(angle, new EasyVector?(EasyVector.Zero), texture, x, y, scale, flip);
+			this.DrawTexture(angle, EasyVector.Zero, texture, x, y, scale, flip);
 		}
 
 		public void DrawTexture(float angle, EasyTexture texture, float x, float y, EasyVector scale)
@@ -1387,7 +1386,7 @@ namespace EasyMDX
 
 		public void DrawTexture(EasyTexture texture, float x, float y, EasyVector scale, Flip flip)
 		{
-			this.DrawTexture(new EasyVector?(EasyVector.Zero), texture, x, y, scale, flip);
+			this.DrawTexture(EasyVector.Zero, texture, x, y, scale, flip);
 		}
 
 		public void DrawTexture(EasyTexture texture, float x, float y, EasyVector scale)
