@@ -212,10 +212,10 @@ namespace EasyMDX {
         }
 
         public Font ToFont() {
-            // Weights of 700 and above count as bold; Height is passed as the em size in pixels.
+            // Weights of Bold and above count as bold; Height is passed as the em size in pixels.
             return new Font(FaceName, Height, 
                 (IsItalic ? FontStyle.Italic : FontStyle.Regular) |
-                ((int)Weight >= 700 ? FontStyle.Bold : FontStyle.Regular), GraphicsUnit.Pixel);
+                (Weight >= EasyFontWeight.Bold ? FontStyle.Bold : FontStyle.Regular), GraphicsUnit.Pixel);
         }
 
 		private void Initialize(int height, int width, EasyFontWeight weight, bool isItalic, string faceName) {

@@ -394,7 +394,7 @@ namespace EasyMDX {
                 foreach(DeviceObjectInstance dInst in joyDevices[n].Objects) {
                     // Only objects whose type bits mark them as axes get the range; buttons are
                     // skipped.
-                    if((int)(dInst.ObjectId & 3) != 0) {
+                    if((dInst.ObjectId & 3) != 0) {
                         // MinimumRange and MaximumRange are set only here, so with no joysticks
                         // attached both stay 0.
                         joyDevices[n].Properties.SetRange(ParameterHow.ById, dInst.ObjectId, new InputRange(MinimumRange = minimumRange, MaximumRange = maximumRange));

@@ -212,7 +212,7 @@ namespace EasyMDX
 		{
 			// The Material struct is passed by value, so the clone's colors can change without
 			// touching the source.
-			return (new EasyMaterial(_Material));
+			return new EasyMaterial(_Material);
 		}
 
 		/// <param name="ambient">基本色</param>
@@ -589,7 +589,7 @@ namespace EasyMDX
 		/// <param name="mesh">Mesh</param>
 		internal EasyMesh(EasyWindow window, Mesh mesh)
 		{
-			// One default material: white diffuse with the rest black. Line 480 then makes its
+			// One default material: white diffuse with the rest black. Initialize then makes its
 			// ambient white too.
 			ExtendedMaterial[] ems = new ExtendedMaterial[1];
 			Material m = new Material();
