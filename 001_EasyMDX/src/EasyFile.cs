@@ -40,8 +40,7 @@ namespace EasyMDX
 		public bool OpenAsWrite( string fileName )
 		{
 			this.Dispose();
-			EasyFileMode mode = EasyFileMode.Write;
-			this.writer = new BinaryWriter( new FileStream( this.FileName = fileName, FileMode.Create, this.ToFileAccess( this.Mode = mode ) ) );
+			this.writer = new BinaryWriter( new FileStream( this.FileName = fileName, FileMode.Create, this.ToFileAccess( this.Mode = EasyFileMode.Write ) ) );
 			return !( this.CanUse = this.writer.BaseStream.CanWrite );
 		}
 		public bool OpenAsWrite()
@@ -53,11 +52,10 @@ namespace EasyMDX
 			this.Dispose();
 			try
 			{
-				EasyFileMode mode = EasyFileMode.Read;
 				// Missing or locked files are caught and reported as true (failure). Mode and
 				// FileName are assigned before the constructor runs, so they may already be
 				// updated even though the open failed.
-				this.reader = new BinaryReader( new FileStream( this.FileName = fileName, FileMode.Open, this.ToFileAccess( this.Mode = mode ) ) );
+				this.reader = new BinaryReader( new FileStream( this.FileName = fileName, FileMode.Open, this.ToFileAccess( this.Mode = EasyFileMode.Read ) ) );
 			}
 			catch( System.Exception )
 			{

@@ -24,15 +24,15 @@ namespace EasyMDX
 		// どの型を扱ったのか調べる
 		public static EasyFileDataType GetDataType<T>()
 		{
-			Type T2 = typeof(T);
-			string strType = T2.FullName;
-			if( T2.IsEnum ) return EasyFileDataType.Enum;
+			Type type = typeof(T);
+			string strType = type.FullName;
+			if( type.IsEnum ) return EasyFileDataType.Enum;
 			// The interface checks run before the primitive ones, and ReadableWritable comes first
 			// because a type implementing both IEasyReadable and IEasyWritable must be sent to the
 			// object path, not to Readable or Writable alone.
-			if( strType == "EasyMDX.IEasyReadableWritable" || T2.GetInterface( "EasyMDX.IEasyReadableWritable" ) != null ) return EasyFileDataType.ReadableWritable;
-			if( strType == "EasyMDX.IEasyReadable" || T2.GetInterface( "EasyMDX.IEasyReadable" ) != null ) return EasyFileDataType.Readable;
-			if( strType == "EasyMDX.IEasyWritable" || T2.GetInterface( "EasyMDX.IEasyWritable" ) != null ) return EasyFileDataType.Writable;
+			if( strType == "EasyMDX.IEasyReadableWritable" || type.GetInterface( "EasyMDX.IEasyReadableWritable" ) != null ) return EasyFileDataType.ReadableWritable;
+			if( strType == "EasyMDX.IEasyReadable" || type.GetInterface( "EasyMDX.IEasyReadable" ) != null ) return EasyFileDataType.Readable;
+			if( strType == "EasyMDX.IEasyWritable" || type.GetInterface( "EasyMDX.IEasyWritable" ) != null ) return EasyFileDataType.Writable;
 			if( strType == "System.String" ) return EasyFileDataType.String;
 			if( strType == "System.Boolean" ) return EasyFileDataType.Bool;
 			if( strType == "System.Byte"  ) return EasyFileDataType.Byte;
@@ -118,7 +118,7 @@ namespace EasyMDX
 		public long Write<T>( Array data )
 		{
 			long count = 0;
-			int i = (int)data.Rank;
+			int i;
 			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
 			EasyFileLiterater.ArrayParameters param = new EasyFileLiterater.ArrayParameters( data.Rank );
 			count += this.Write( param.Rank );
@@ -308,8 +308,7 @@ namespace EasyMDX
 		{
 			long count = 0;
 			data = new Stack<T>( 0 );
-			int length = data.Count;
-			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
+			int length;
 			count += this.Read( out length );
 			data = new Stack<T>( length );
 			{
@@ -331,7 +330,7 @@ namespace EasyMDX
 		{
 			long count = 0;
 			data = new Stack<T>( 0 );
-			int length = data.Count;
+			int length;
 			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
 			count += this.Read( out length );
 			data = new Stack<T>( length );
@@ -354,8 +353,7 @@ namespace EasyMDX
 		{
 			long count = 0;
 			data = new Queue<T>( 0 );
-			int length = data.Count;
-			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
+			int length;
 			count += this.Read( out length );
 			data = new Queue<T>( length );
 			{
@@ -373,7 +371,7 @@ namespace EasyMDX
 		{
 			long count = 0;
 			data = new Queue<T>( 0 );
-			int length = data.Count;
+			int length;
 			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
 			count += this.Read( out length );
 			data = new Queue<T>( length );
@@ -393,8 +391,7 @@ namespace EasyMDX
 		{
 			long count = 0;
 			data = new List<T>( 0 );
-			int length = data.Count;
-			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
+			int length;
 			count += this.Read( out length );
 			data = new List<T>( length );
 			{
@@ -412,7 +409,7 @@ namespace EasyMDX
 		{
 			long count = 0;
 			data = new List<T>( 0 );
-			int length = data.Count;
+			int length;
 			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
 			count += this.Read( out length );
 			data = new List<T>( length );
@@ -431,8 +428,7 @@ namespace EasyMDX
 			where T : IEasyReadable, new ()
 		{
 			long count = 0;
-			int i = new object[ 0 ].Rank;
-			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
+			int i;
 			count += this.Read( out i );
 			IEasyReadable ele;
 			EasyFileLiterater.ArrayParameters param = new EasyFileLiterater.ArrayParameters( i );
@@ -466,7 +462,7 @@ namespace EasyMDX
 		public long Read<T>( out System.Array data )
 		{
 			long count = 0;
-			int i = new object[ 0 ].Rank;
+			int i;
 			EasyFileDataType type = EasyFileLiterater.GetDataType<T>();
 			count += this.Read( out i );
 			object ele;
@@ -565,8 +561,8 @@ namespace EasyMDX
 		}
 		public long Read( out string data )
 		{
-			byte[] bytes = new byte[ 0 ];
-			int length = bytes.Length;
+			byte[] bytes;
+			int length;
 			long count = this.Read( out length );
 			// ReadBytes can return fewer bytes than asked for at end of stream. The returned count
 			// then reflects the bytes actually read, and the string is cut short.
