@@ -53,39 +53,35 @@ namespace GallaTra {
         }
 
         public unsafe ushort GetBitsPerSample() {
-            // The fixed offsets follow the WAVEFORMATEX layout: tag 0, channels 2, sample rate 4,
-            // average bytes per second 8, block align 12, bits per sample 14.
-            return *(ushort*)((byte*)wfe + 14);
+            return wfe->wBitsPerSample;
         }
 
         public unsafe ushort GetBlockAlign() {
-            return *(ushort*)((byte*)wfe + 12);
+            return wfe->nBlockAlign;
         }
 
         public unsafe ushort GetFormatTag() {
-            return *(ushort*)wfe;
+            return wfe->wFormatTag;
         }
 
         public unsafe ushort GetChannels() {
-            return *(ushort*)((byte*)wfe + 2);
+            return wfe->nChannels;
         }
 
         public unsafe uint GetAvgBytesPerSec() {
-            return *(uint*)((byte*)wfe + 8);
+            return wfe->nAvgBytesPerSec;
         }
 
         public unsafe uint GetSamplesPerSec() {
-            return *(uint*)((byte*)wfe + 4);
+            return wfe->nSamplesPerSec;
         }
 
         public unsafe bool IsFormatTagPCM() {
-            // Tag 1 is the standard PCM format tag.
-            return *(ushort*)wfe == 1;
+            return wfe->wFormatTag == CWaveDataNative.TagPCM;
         }
 
         public unsafe bool IsFormatTagMP3() {
-            // Tag 85 (0x55) is the standard MPEG Layer 3 tag.
-            return *(ushort*)wfe == 85;
+            return wfe->wFormatTag == CWaveDataNative.TagMP3;
         }
 
         /// <summary>
@@ -123,11 +119,10 @@ namespace GallaTra {
         /// when present. Both fields are cleared, so a second call frees nothing.
         /// </summary>
         private unsafe void ReleaseNative() {
-            CWaveDataNative.Delete((void*)wfe);
+            CWaveDataNative.Delete(wfe);
             wfe = null;
-            CWaveData* waveData = wd;
-            if (waveData != null) {
-                CWaveDataNative.Destroy(waveData, 1u);
+            if (wd != null) {
+                CWaveDataNative.Destroy(wd, 1u);
                 wd = null;
             }
         }
